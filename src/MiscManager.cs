@@ -30,10 +30,13 @@ public class MiscManager : MonoBehaviour {
 		if (Debug.isDebugBuild) {
 			switch(type){
 			case eLogType.TYPE_WARNING:
+				Debug.LogWarning (obj);
 				break;
 			case eLogType.TYPE_ERROR:
+				Debug.LogError (obj);
 				break;
 			default:
+				Debug.Log (obj);
 				break;
 			}
 		}

@@ -1,0 +1,6 @@
+public enum eLogType
+{
+    TYPE_DEFAULT,
+    TYPE_WARNING,
+    TYPE_ERROR
+}
