@@ -66,6 +66,14 @@ public class GameTests
         Assert.True(Scenes.Click("Play"));
     }
 
+    static void StepUntil(Func<bool> done)
+    {
+        for (int i = 0; !done() && i < 200; i++)
+        {
+            Engine.Frame(Scenes.FrameTime);
+        }
+    }
+
     /// <summary>
     /// Plays as a player would: keeps out of the next obstacle's lane while the score is below
     /// target, then moves into it. Stops at the crash or after the given time.
@@ -133,7 +141,7 @@ public class GameTests
         Scenes.Release();
         Scenes.Wait(0.2f);
         Assert.Equal(Scenes.AirLane.position.x, Scenes.Player.transform.position.x);
-        Assert.Equal("Sound: Down\nSound: Up", console.ToString().Replace("\r", "").Split("\n").Where(l => l.StartsWith("Sound")).Aggregate((a, b) => a + "\n" + b));
+        Assert.Equal(new[] { "Sound: Down", "Sound: Up" }, console.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("Sound")));
     }
 
     [Fact]
@@ -146,10 +154,7 @@ public class GameTests
         int spawns = 0;
         ObstacleGenerator.OnSpawnObstacle += type => spawns++;
         StartGame();
-        for (int i = 0; spawns == 0 && i < 200; i++)
-        {
-            Engine.Frame(Scenes.FrameTime);
-        }
+        StepUntil(() => spawns > 0);
         var first = Engine.Objects.Single(o => o.GetComponent<ObjectMover>() != null && o.activeSelf);
         Assert.Equal(10f, first.transform.position.y);
         PlayTo(100, 4f);
@@ -353,10 +358,7 @@ public class GameTests
         {
             Game.GameScore = score;
             int before = spawns;
-            for (int i = 0; spawns == before && i < 200; i++)
-            {
-                Engine.Frame(Scenes.FrameTime);
-            }
+            StepUntil(() => spawns > before);
             Assert.Equal(delay, generator.SpawnDelay);
         }
     }
