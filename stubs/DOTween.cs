@@ -14,8 +14,13 @@ namespace DG.Tweening
 
         public static void To(Action<float> setter, float from, float to, float duration)
         {
-            Play(t => setter(from * (1 - t) + to * t), duration);
+            Play(t => setter(Lerp(from, to, t)), duration);
         }
+
+        /// <summary>
+        /// Exactly b when t is 1.
+        /// </summary>
+        internal static float Lerp(float a, float b, float t) => a * (1 - t) + b * t;
 
         /// <summary>
         /// apply takes the tween's progress, from 0 to 1.
@@ -77,7 +82,7 @@ namespace DG.Tweening
 
         static void Fade(Color start, Color end, float duration, Action<Color> set)
         {
-            DOTween.Play(t => set(new Color(start.r * (1 - t) + end.r * t, start.g * (1 - t) + end.g * t, start.b * (1 - t) + end.b * t, start.a * (1 - t) + end.a * t)), duration);
+            DOTween.Play(t => set(new Color(DOTween.Lerp(start.r, end.r, t), DOTween.Lerp(start.g, end.g, t), DOTween.Lerp(start.b, end.b, t), DOTween.Lerp(start.a, end.a, t))), duration);
         }
     }
 }
