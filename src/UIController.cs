@@ -6,7 +6,7 @@ public class UIController : MonoBehaviour
 {
     const string scoreText = "YOUR SCORE";
     const string newHighScoreText = "NEW HIGHSCORE!";
-    const string newHighScoreResult = "HIGHSCORE ";
+    const string highScorePrefix = "HIGHSCORE ";
 
     public GameObject MainMenuPanel, ResultPanel, GamePanel;
     public Text ScoreLabel, ScoreText, HighScoreText;
@@ -28,12 +28,12 @@ public class UIController : MonoBehaviour
         if (isHighScore)
         {
             ScoreLabel.text = newHighScoreText;
-            HighScoreText.text = newHighScoreResult + value;
+            HighScoreText.text = highScorePrefix + value;
         }
         else
         {
             ScoreLabel.text = scoreText;
-            HighScoreText.text = newHighScoreResult + lastHighScore;
+            HighScoreText.text = highScorePrefix + lastHighScore;
         }
     }
 
