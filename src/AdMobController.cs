@@ -53,7 +53,7 @@ public class AdMobController : MonoBehaviour {
 	public void RequestBanner(){
 		bannerView = new BannerView (bannerAdUnitID, AdSize.Banner, adPosition);
 		bannerView.OnAdLoaded += HandleOnAdLoaded;
-		bannerView.OnAdFailedToLoad += HandleOnAdFailedToLoaded;
+		bannerView.OnAdFailedToLoad += HandleOnAdFailedToLoad;
 		// The test device is added to banner requests only; RequestInterstitial builds a plain
 		// request.
 		AdRequest request = new AdRequest.Builder()
@@ -99,7 +99,7 @@ public class AdMobController : MonoBehaviour {
 		} 
 	}
 
-	void HandleOnAdFailedToLoaded(object sender, AdFailedToLoadEventArgs args){
+	void HandleOnAdFailedToLoad(object sender, AdFailedToLoadEventArgs args){
 		if (adFailed != null) {
 			adFailed ();
 		}
